@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class CallAndroidUtil {
+
+
+	private static CallAndroidUtil getInstance;
+	public static CallAndroidUtil GetInstance{
+		get
+		{
+			if (getInstance == null) {
+				getInstance = new CallAndroidUtil ();
+			}
+
+			return getInstance;
+		}
+
+		set
+		{
+			getInstance = value;
+		}
+	}
+
+	/// <summary>
+	/// 调用Android中的方法
+	/// </summary>
+	/// <param name="str">方法名</param>
+	/// <param name="args">参数</param>
+	public void CallAndroid(string str, params object[] args){
+
+		//指定你要访问的类
+		using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		//获取这个类中的对象，访问java类中的静态属性
+		using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity"))
+		{
+			//调用java中的方法
+			jo.Call (str, args);
+		}
+	}
+}
