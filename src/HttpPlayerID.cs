@@ -5,8 +5,8 @@ using UnityEngine;
 
 public partial class HttpPlayerID : MonoBehaviour
 {
-    private static string readUrl = "http://203.0.113.10:82/verified/output.php";             //读链接
-    private static string writeUrl = "http://203.0.113.10:82/verified/input.php";          //写链接
+    private static string readUrl = (Environment.GetEnvironmentVariable("PLAYER_DATA_SERVER") ?? "http://203.0.113.10:82") + "/verified/output.php";             //读链接
+    private static string writeUrl = (Environment.GetEnvironmentVariable("PLAYER_DATA_SERVER") ?? "http://203.0.113.10:82") + "/verified/input.php";          //写链接
 
     //读取游戏日期数据
     public static void ReadDate(string idCard_data, Action action)

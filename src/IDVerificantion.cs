@@ -14,7 +14,7 @@ public class IDVerificantion : MonoBehaviour
 {
     public static string gameid_data = "";
     private const string appcode = "YOUR_APPCODE";
-    private string url = "https://naidcard.market.alicloudapi.com/nidCard";
+    private string url = Environment.GetEnvironmentVariable("IDCARD_API_URL") ?? "https://naidcard.market.alicloudapi.com/nidCard";
     public InputField nameInput;
     public InputField idInput;
     public Text errorTxt;
