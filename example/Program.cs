@@ -31,7 +31,7 @@ public static class Program
             form.nameInput.text = args.ElementAtOrDefault(0) ?? "";
             form.idInput.text = args.ElementAtOrDefault(1) ?? "";
             form.confirmOnClick();
-            Engine.Frame(0.02f);
+            Engine.Run(0.02f);
             if (form.gameObject.activeSelf)
             {
                 Console.WriteLine("Real-name form: " + form.errorTxt.text);
@@ -46,14 +46,14 @@ public static class Program
             Scenes.Privacy.YinSi();
             PlayLevel();
             SceneManager.LoadScene(1);
-            Engine.Frame(0.02f);
+            Engine.Run(0.02f);
             Buttons();
         }
         if (PlayerPrefs.GetInt("UnderAge") != 2) return;
         TimerManager timer = TimerManager.Instance;
         while (Time.timeScale > 0)
         {
-            Engine.Frame(1);
+            Engine.Run(1, 1);
             if (timer.TimeTip.activeSelf)
             {
                 Console.WriteLine("Reminder: " + timer.TipLabel.text);
@@ -77,7 +77,7 @@ public static class Program
     {
         Console.WriteLine("Tap level 0");
         SceneManager.LoadScene("0");
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
         Scenes.Level.OnPointerDown(new PointerEventData { position = new Vector2(0, 100) });
         Scenes.Level.RotateWheel(new PointerEventData { position = new Vector2(100, 0) });
         Engine.Run(1);
@@ -97,19 +97,19 @@ public static class Program
     {
         jishiqi guest = Scenes.Guest;
         guest.ykdl();
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
         if (guest.gop2.activeSelf) Console.WriteLine("Guest trial: start tip");
         guest.tishi2();
-        while (!guest.gop4.activeSelf)
+        while (!guest.gop4.activeSelf && Time.timeScale > 0)
         {
-            Engine.Frame(1);
+            Engine.Run(1, 1);
             if (guest.gop3.activeSelf)
             {
                 Console.WriteLine("Half-hour tip at " + (int)guest.floatTime1 + " s");
                 guest.tishil3();
             }
         }
-        Console.WriteLine("Trial over at " + (int)guest.floatTime1 + " s: quit prompt, play paused");
+        Console.WriteLine(guest.gop4.activeSelf ? "Trial over at " + (int)guest.floatTime1 + " s: quit prompt, play paused" : "Play paused");
         guest.TuiChu();
     }
 }

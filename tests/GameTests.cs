@@ -20,7 +20,7 @@ public class GameTests
     internal static void Load(int buildIndex)
     {
         SceneManager.LoadScene(buildIndex);
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
     }
 
     [Fact]
@@ -28,7 +28,7 @@ public class GameTests
     {
         Load(0);
         Scenes.Guest.ykdl();
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
         Assert.True(Scenes.Guest.gop2.activeSelf);
         Engine.Run(1800, 1);
@@ -41,11 +41,11 @@ public class GameTests
         Engine.Reset();
         Load(0);
         Scenes.Guest.ykdl();
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
         Assert.True(Scenes.Guest.gop4.activeSelf);
         Assert.Equal(0, Time.timeScale);
         Scenes.Guest.ShiMing();
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
         Assert.Equal("Login", SceneManager.GetActiveScene().name);
     }
 
@@ -74,7 +74,7 @@ public class GameTests
         bool back = false;
         for (int i = 0; i < 150; i++)
         {
-            Engine.Frame(0.02f);
+            Engine.Run(0.02f);
             float scale = Scenes.PlayButton.transform.localScale.x;
             min = Math.Min(min, scale);
             max = Math.Max(max, scale);
@@ -146,7 +146,7 @@ public class GameTests
         Assert.Null(score.transform.parent);
         Assert.Equal(0, score.transform.eulerAngles.z);
         Assert.True(GameObject.Find("popSound").GetComponent<AudioSource>().isPlaying);
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
         Assert.True(ball == null);
         Assert.True(score != null);
     }
@@ -159,7 +159,7 @@ public class GameTests
         foreach (string name in new[] { "Ball0", "Ball1", "Ball2" })
         {
             Scenes.ReachEnd(GameObject.Find(name));
-            Engine.Frame(0.02f);
+            Engine.Run(0.02f);
         }
         Assert.Null(GameObject.Find("LevelEndTimer"));
         Assert.False(Scenes.LevelComplete.activeSelf);
@@ -171,7 +171,7 @@ public class GameTests
 
         Load(2);
         Scenes.ReachEnd(GameObject.Find("Ball0"));
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
         Assert.Equal("5", GameObject.Find("LevelEndTimer").GetComponent<Text>().text);
         Engine.Run(4.9f);
         Assert.False(Scenes.LevelComplete.activeSelf);

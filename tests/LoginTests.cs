@@ -12,15 +12,14 @@ public class LoginTests
 
     static LoginTests()
     {
-        string server = "http://127.0.0.1:" + FreePort();
-        Environment.SetEnvironmentVariable("PLAYER_DATA_SERVER", server);
-        Environment.SetEnvironmentVariable("IDCARD_API_URL", server + "/nidCard");
-        RecordServer.Start(FreePort(server));
+        int port = FreePort();
+        Environment.SetEnvironmentVariable("PLAYER_DATA_SERVER", "http://127.0.0.1:" + port);
+        Environment.SetEnvironmentVariable("IDCARD_API_URL", "http://127.0.0.1:" + port + "/nidCard");
+        RecordServer.Start(port);
     }
 
-    static int FreePort(string server = null)
+    static int FreePort()
     {
-        if (server != null) return new Uri(server).Port;
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -81,19 +80,19 @@ public class LoginTests
             form.nameInput.text = name;
             form.idInput.text = id;
             form.confirmOnClick();
-            Engine.Frame(0.02f);
+            Engine.Run(0.02f);
             Assert.True(form.errorTxt.gameObject.activeSelf);
             Assert.Equal("请输入正确的身份信息", form.errorTxt.text);
         }
         form.nameInput.text = "张三";
         form.idInput.text = Adult.Substring(0, 17) + "0";
         form.confirmOnClick();
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
         Assert.Equal("您的身份信息有误，请重新输入", form.errorTxt.text);
 
         form.idInput.text = Adult;
         form.confirmOnClick();
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
         Assert.Equal(1, PlayerPrefs.GetInt("UnderAge"));
         Engine.Run(3.1f);
         Assert.Equal("Home", Scene);
@@ -103,7 +102,7 @@ public class LoginTests
         Scenes.Form.nameInput.text = "李四";
         Scenes.Form.idInput.text = Minor;
         Scenes.Form.confirmOnClick();
-        Engine.Frame(0.02f);
+        Engine.Run(0.02f);
         Assert.Equal(2, PlayerPrefs.GetInt("UnderAge"));
         Assert.True(Scenes.Form.TimeTip.activeSelf);
         Assert.Equal("剩余时间：" + (TimerManager.Instance.IsHoliday() ? 180 : 90) + "分钟", Scenes.Form.TipLabel.text);

@@ -29,7 +29,7 @@ namespace UnityEngine
                 Frame(step);
         }
 
-        public static void Frame(float step)
+        static void Frame(float step)
         {
             SceneManager.LoadPending();
             Time.deltaTime = step * Time.timeScale;
