@@ -40,8 +40,9 @@ namespace UnityEngine
                     b.started = true;
                     Call(b, "Start");
                 }
+            IEnumerable<MonoBehaviour> physics = Running();
             for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
-                foreach (MonoBehaviour b in Running())
+                foreach (MonoBehaviour b in physics)
                     Call(b, "FixedUpdate");
             foreach (MonoBehaviour b in Running())
                 Call(b, "Update");
