@@ -109,7 +109,8 @@ public class IDVerificantion : MonoBehaviour
     IEnumerator IDApiTest(string s1, string s2)
     {
         string s = String.Format("{2}?idCard={0}&name={1}", s1, UnityWebRequest.EscapeURL(s2), url);
-        UnityWebRequest www = UnityWebRequest.Get(s);
+        // Disposed when the coroutine ends, on every branch.
+        using UnityWebRequest www = UnityWebRequest.Get(s);
         www.SetRequestHeader("Authorization", "APPCODE " + appcode);
         www.downloadHandler = new DownloadHandlerBuffer();
         yield return www.SendWebRequest();

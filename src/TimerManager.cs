@@ -152,6 +152,8 @@ public class TimerManager : MonoBehaviour
             return;
         }
 
+        // Today's stored total is loaded first, so the curfew upload below keeps it.
+        PlayTime = PlayerPrefs.GetString("LastDateTime", "") == DateTime.Now.ToShortDateString() ? PlayerPrefs.GetFloat("PlayTime", 0) : 0;
         //判断是否过了22:00 
         if (IsCurfew())
         {

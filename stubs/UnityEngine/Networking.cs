@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's web requests (the host, not rebuilt): the request is real, made with
 // System.Net.Http, and is done when SendWebRequest returns.
+using System;
 using System.Net;
 using System.Net.Http;
 
@@ -17,7 +18,7 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerBuffer : DownloadHandler { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         HttpRequestMessage request;
@@ -50,5 +51,7 @@ namespace UnityEngine.Networking
             }
             return new AsyncOperation();
         }
+
+        public void Dispose() { request.Dispose(); }
     }
 }
