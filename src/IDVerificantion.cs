@@ -71,12 +71,12 @@ public class IDVerificantion : MonoBehaviour
         int seconds = Mathf.FloorToInt(PlayerPrefs.GetFloat("PlayTime", 0));
         if (TimerManager.Instance.IsHoliday())
         {
-            Tishiq.text = ("您是未成年人，按照有关规定，您法定节假日只能在线180分钟游戏").ToString();
+            Tishiq.text = "您是未成年人，按照有关规定，您法定节假日只能在线180分钟游戏";
             TipLabel.text = "剩余时间：" + (180 - seconds / 60) + "分钟";
         }
         else
         {
-            Tishiq.text = ("您是未成年人，按照有关规定，您非法定节假日(含周六日)只能在线90分钟游戏").ToString();
+            Tishiq.text = "您是未成年人，按照有关规定，您非法定节假日(含周六日)只能在线90分钟游戏";
             TipLabel.text = "剩余时间：" + (90 - seconds / 60) + "分钟";
         }
         // Tip hides at 3 s, home loads at 6 s.
@@ -103,14 +103,13 @@ public class IDVerificantion : MonoBehaviour
     /// <summary>
     /// 验证身份信息
     /// </summary>
-    /// <param name="s1">身份证号</param>
-    /// <param name="s2">姓名</param>
+    /// <param name="idCard">身份证号</param>
+    /// <param name="playerName">姓名</param>
     /// <returns></returns>
-    IEnumerator IDApiTest(string s1, string s2)
+    IEnumerator IDApiTest(string idCard, string playerName)
     {
-        string s = String.Format("{2}?idCard={0}&name={1}", s1, UnityWebRequest.EscapeURL(s2), url);
         // Disposed when the coroutine ends, on every branch.
-        using UnityWebRequest www = UnityWebRequest.Get(s);
+        using UnityWebRequest www = UnityWebRequest.Get(String.Format("{2}?idCard={0}&name={1}", idCard, UnityWebRequest.EscapeURL(playerName), url));
         www.SetRequestHeader("Authorization", "APPCODE " + appcode);
         www.downloadHandler = new DownloadHandlerBuffer();
         yield return www.SendWebRequest();
@@ -133,12 +132,12 @@ public class IDVerificantion : MonoBehaviour
             else
             {
                 //获取出生日期
-                DateTime Birthday = Convert.ToDateTime(obj["birthday"].ToString());
+                DateTime birthday = Convert.ToDateTime(obj["birthday"].ToString());
                 // Saved so later launches skip this form through HideJKGG.
-                PlayerPrefs.SetString("PlayerName", s2);
-                PlayerPrefs.SetString("PlayerIdCard", s1);
+                PlayerPrefs.SetString("PlayerName", playerName);
+                PlayerPrefs.SetString("PlayerIdCard", idCard);
                 // Adult from the 18th birthday on, against the device's local clock.
-                if (Birthday.AddYears(18) <= DateTime.Now)//成年人
+                if (birthday.AddYears(18) <= DateTime.Now)//成年人
                 {
                     PlayerPrefs.SetInt("UnderAge", 1);
                     Invoke("LoadHome", 3f);
@@ -147,7 +146,7 @@ public class IDVerificantion : MonoBehaviour
                 else//未成年人
                 {
                     PlayerPrefs.SetInt("UnderAge", 2);
-                    HttpPlayerID.ReadDate(s1, Init);
+                    HttpPlayerID.ReadDate(idCard, Init);
                     //隐藏当前界面
                     this.gameObject.SetActive(false);
                 }
