@@ -278,11 +278,11 @@ public class TimerManager : MonoBehaviour
 
         if (isHoliday)
         {
-            burangwan.text = ("您目前为未成年人账号，已被纳入防沉迷系统。根\n据国家新闻出版署《关于防止未成年人沉迷网络游\n戏的通知》,法定节假日期间(包含周六日),未成年账\n号每日累计游戏不得超过180分钟，目前已超出健\n康游戏体验时间，将强制游戏下线").ToString();
+            burangwan.text = "您目前为未成年人账号，已被纳入防沉迷系统。根\n据国家新闻出版署《关于防止未成年人沉迷网络游\n戏的通知》,法定节假日期间(包含周六日),未成年账\n号每日累计游戏不得超过180分钟，目前已超出健\n康游戏体验时间，将强制游戏下线";
         }
         else
         {
-            burangwan.text = ("您目前为未成年人账号，已被纳入防沉迷系统。根\n据国家新闻出版署《关于防止未成年人沉迷网络游\n戏的通知》,非法定节假日期间(包含周六日),未成年\n账号每日累计游戏不得超过90分钟，目前已超出健\n康游戏体验时间，将强制游戏下线").ToString();
+            burangwan.text = "您目前为未成年人账号，已被纳入防沉迷系统。根\n据国家新闻出版署《关于防止未成年人沉迷网络游\n戏的通知》,非法定节假日期间(包含周六日),未成年\n账号每日累计游戏不得超过90分钟，目前已超出健\n康游戏体验时间，将强制游戏下线";
         }
 
         //0.5小时提醒  
@@ -299,15 +299,13 @@ public class TimerManager : MonoBehaviour
             int havePlayTime = Mathf.FloorToInt(PlayTime);
             if (isHoliday)
             {
-                string tishi = "您是未成年人，按照有关规定，您法定节假日只能在线180分钟游戏";
-                Tishi.text = tishi.ToString();
+                Tishi.text = "您是未成年人，按照有关规定，您法定节假日只能在线180分钟游戏";
                 //离结束剩余时间
                 TipLabel.text = "剩余时间：" + (180 - havePlayTime / 60) + "分钟";
             }
             else
             {
-                string tishi = "您是未成年人，按照有关规定，您非法定节假日(含周六日)只能在线90分钟游戏";
-                Tishi.text = tishi.ToString();
+                Tishi.text = "您是未成年人，按照有关规定，您非法定节假日(含周六日)只能在线90分钟游戏";
                 //离结束剩余时间
                 TipLabel.text = "剩余时间：" + (90 - havePlayTime / 60) + "分钟";
             }
@@ -370,9 +368,7 @@ public class TimerManager : MonoBehaviour
         Debug.Log(DateTime.Now.Day);
         Debug.Log("非周末登录");
         //检查 今日是否为节假日
-        nowTime = DateTime.Now;
         int month = nowTime.Month;
-        nowTime = DateTime.Now;
         int days = nowTime.Day;
         Debug.Log("month:" + month + "days:" + days);
 
