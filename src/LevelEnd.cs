@@ -7,10 +7,9 @@ public class LevelEnd : MonoBehaviour
 
     void Start()
     {
-        GameObject[] theArray = GameObject.FindGameObjectsWithTag("ball");//tag=ball、相同
         // Counted once at start; only objects tagged "ball" at that moment count toward
         // completion.
-        numberOfBalls = theArray.Length;
+        numberOfBalls = GameObject.FindGameObjectsWithTag("ball").Length;//tag=ball、相同
     }
 
     void OnTriggerEnter2D(Collider2D col)
