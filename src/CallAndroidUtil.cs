@@ -3,29 +3,29 @@ using UnityEngine;
 public class CallAndroidUtil {
 
 
-	private static CallAndroidUtil getInstance;
+	private static CallAndroidUtil instance;
 	public static CallAndroidUtil GetInstance{
 		get
 		{
-			if (getInstance == null) {
-				getInstance = new CallAndroidUtil ();
+			if (instance == null) {
+				instance = new CallAndroidUtil ();
 			}
 
-			return getInstance;
+			return instance;
 		}
 
 		set
 		{
-			getInstance = value;
+			instance = value;
 		}
 	}
 
 	/// <summary>
 	/// 调用Android中的方法
 	/// </summary>
-	/// <param name="str">方法名</param>
+	/// <param name="methodName">方法名</param>
 	/// <param name="args">参数</param>
-	public void CallAndroid(string str, params object[] args){
+	public void CallAndroid(string methodName, params object[] args){
 
 		//指定你要访问的类
 		using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
@@ -33,7 +33,7 @@ public class CallAndroidUtil {
 		using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity"))
 		{
 			//调用java中的方法
-			jo.Call (str, args);
+			jo.Call (methodName, args);
 		}
 	}
 }
