@@ -14,7 +14,7 @@ public class BallLogic : MonoBehaviour
             // Detach first so the score popup outlives this ball's Destroy below, and reset it
             // upright.
             score.transform.parent = null;
-            score.transform.rotation = Quaternion.Euler(0, 0, 0);//旋转角度赋值
+            score.transform.rotation = Quaternion.identity;//旋转角度赋值
             Destroy(score, 2.5f);
 
             GameObject.Find("popSound").GetComponent<AudioSource>().Play();//播放音效

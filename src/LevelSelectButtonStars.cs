@@ -13,10 +13,10 @@ public class LevelSelectButtonStars : MonoBehaviour
 
         // Earned stars turn full white; the rest keep their editor colour.
         if (number >= 1)
-            star1.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            star1.GetComponent<Image>().color = Color.white;
         if (number >= 2)
-            star2.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            star2.GetComponent<Image>().color = Color.white;
         if (number == 3)
-            star3.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            star3.GetComponent<Image>().color = Color.white;
     }
 }

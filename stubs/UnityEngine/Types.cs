@@ -30,6 +30,8 @@ namespace UnityEngine
     {
         public Vector3 eulerAngles { get; private set; }
 
+        public static Quaternion identity => Euler(0, 0, 0);
+
         public static Quaternion Euler(float x, float y, float z)
         {
             return new Quaternion { eulerAngles = new Vector3(Mathf.Repeat(x, 360), Mathf.Repeat(y, 360), Mathf.Repeat(z, 360)) };
@@ -41,6 +43,8 @@ namespace UnityEngine
         public float r, g, b, a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+        public static Color white => new Color(1, 1, 1, 1);
     }
 
     public static class Mathf

@@ -13,7 +13,7 @@ namespace UnityEngine.UI
 
     public class Image : Behaviour
     {
-        public Color color = new Color(1, 1, 1, 1);
+        public Color color = Color.white;
     }
 
     public class Button : Behaviour
