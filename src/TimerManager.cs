@@ -365,7 +365,7 @@ public class TimerManager : MonoBehaviour
     {
         //检查是否为法定节假日
         DateTime nowTime = DateTime.Now;
-        Debug.Log(DateTime.Now.Day);
+        Debug.Log(nowTime.Day);
         Debug.Log("非周末登录");
         //检查 今日是否为节假日
         int month = nowTime.Month;
